@@ -9,17 +9,18 @@ namespace SimpleJson
 {
     public class JsonObject : Dictionary<string, object>
     {
+        internal static readonly JsonSerializerOptions Options = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         public string GetString(string key) => TryGetValue(key, out var v) ? Convert.ToString(v, CultureInfo.InvariantCulture) : null;
         public int GetInt(string key) => Convert.ToInt32(this[key], CultureInfo.InvariantCulture);
         public bool GetBoolean(string key) => Convert.ToBoolean(this[key], CultureInfo.InvariantCulture);
         public JsonObject GetJsonObject(string key) => this[key] as JsonObject;
         public JsonArray GetJsonArray(string key) => this[key] as JsonArray;
-        public override string ToString() => JsonSerializer.Serialize<object>(this);
+        public override string ToString() => JsonSerializer.Serialize<object>(this, JsonObject.Options);
     }
 
     public class JsonArray : List<object>
     {
-        public override string ToString() => JsonSerializer.Serialize<object>(this);
+        public override string ToString() => JsonSerializer.Serialize<object>(this, JsonObject.Options);
     }
 
     public static class SimpleJson

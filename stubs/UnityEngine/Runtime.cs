@@ -167,7 +167,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) => Set(key, value);
         public static bool HasKey(string key) => Data.ContainsKey(key);
         public static void DeleteAll() { data = new Dictionary<string, JsonElement>(); Save(); }
-        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, new JsonSerializerOptions { WriteIndented = true }));
+        public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         /// <summary>Forgets what was read, so the next read loads the file again.</summary>
         public static void Reload() => data = null;
     }
