@@ -65,7 +65,7 @@ public class LevelBuilder : MonoBehaviour
             go.name = prefab.name;
             go.transform.SetParent(transform, false);
             go.transform.localScale = Vector3.one * CellSize;
-            go.transform.localPosition = new Vector3(-2.6f + CellSize * (col + 0.5f), BottomRowY + CellSize * rowIndex, 0f);
+            go.transform.localPosition = new Vector3((float)(-2.6 + 0.65 * (col + 0.5)), (float)(1.3 + 0.65 * rowIndex), 0f);
             BaseCollider collider = go.GetComponent<BaseCollider>();
             collider.startLocalPosition = go.transform.localPosition;
             if (collider is ChunkCollider)

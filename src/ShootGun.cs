@@ -74,7 +74,12 @@ public class ShootGun : MonoBehaviour
         if (isShooting && allFired && mGameData.BallNum <= 0)
         {
             isShooting = false;
-            foreach (RigdiBall ball in balls) ball.StopMoving();
+            foreach (RigdiBall ball in balls)
+            {
+                // A ball that landed before the first landing point was known joins the others.
+                ball.StopMoving();
+                ball.transform.position = new Vector3(mGameData.dropPoint.x, 0.75f, 0f);
+            }
             GameController._instance.mapRoot.BattlePanel().ShowBallCount(mGameData.dropPoint, ballNum, true);
             GameController._instance.mapRoot.RoundEnd();
         }

@@ -391,6 +391,25 @@ public class UISettlement : BaseView {
 
     private void OnAdShowing()
     {
+        UnityAdsAndAdmob._ins.ShowRewardVedio((result) =>
+        {
+            rebornObj.SetActive(false);
+            remainImage.fillAmount = 0;
+            isshowad = false;
+            count = 10;
+            if (result == 1)
+            {
+                // Revived: the settlement panel closes and the run goes on with the revive spent.
+                GameController._instance.pm.CloseCurrentPanel();
+                GameController._instance.mapRoot.Reborn();
+            }
+            else
+            {
+                GameController._instance.mapRoot.HideAnim();
+                ShowFailPlane();
+                GameController._instance.mapRoot.CountReborn--;
+            }
+        });
     }
 
     void OnRejectButtonClick()

@@ -62,3 +62,32 @@ public abstract class GameHarness : IDisposable
 
     protected static bool Active(string path) => Scene.FindPath(path)?.activeInHierarchy ?? false;
 }
+
+/// <summary>Plays battles from the main screen as a player would.</summary>
+public abstract class BattleHarness : GameHarness
+{
+    protected const string Levels = "Canvas/UIMain/CenterContent/Scroll View/Viewport/Content/";
+    protected static MapRoot Map => GameController._instance.mapRoot;
+
+    protected BattleHarness() { UnityEngine.Random.Source = new System.Random(1); }
+
+    /// <summary>Opens the level from its levelItem and closes the preview.</summary>
+    protected void PlayLevel(int level)
+    {
+        Click(Levels + "LevelItems(Clone)[" + (level - 1) + "]/BG");
+        Click("Canvas/UIBattle/Preview/OK");
+    }
+
+    /// <summary>Aims at screen point X Y, fires, and runs frames until the round has ended.</summary>
+    protected void Shoot(float x, float y)
+    {
+        Player.Command("touch " + x + " " + y);
+        for (int i = 0; i < 3000 && Map.shootGun.isShooting; i++) Lifecycle.Frame();
+        Assert.False(Map.shootGun.isShooting);
+    }
+
+    protected static ChunkCollider[] Chunks() => Map.BaseColliders.OfType<ChunkCollider>().ToArray();
+
+    protected static RigdiBall[] Balls() =>
+        Enumerable.Range(0, Map.transform.childCount).Select(i => Map.transform.GetChild(i).GetComponent<RigdiBall>()).Where(b => b != null).ToArray();
+}

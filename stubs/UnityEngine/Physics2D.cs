@@ -130,7 +130,8 @@ namespace UnityEngine
         static void Collide(Rigidbody2D body, CircleCollider2D circle, BoxCollider2D box)
         {
             if (!Overlap(circle, box, out Vector2 n, out float depth)) return;
-            body.transform.position += (Vector3)(n * depth);
+            // As Unity's default contact offset, the shapes are left 0.01 apart.
+            body.transform.position += (Vector3)(n * (depth + 0.01f));
             if (Vector2.Dot(body.velocity, n) >= 0) return;
             body.velocity = Vector2.Reflect(body.velocity, n);
             Vector2 point = (Vector2)circle.transform.position - n * circle.worldRadius;
