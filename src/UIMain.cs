@@ -132,6 +132,7 @@ public class UIMain : BaseView
         englishButton.onClick.AddListener(OnEnglishButtonClick);
         chineseButton.onClick.AddListener(OnChineseButtonClick);
         bottomBallButton.onClick.AddListener(OnBallButtonClick);
+        bottomShopButton.onClick.AddListener(OnShopButtonClick);
         signInButton.onClick.AddListener(OnSignInButtonClick);
         closeSignInButton.onClick.AddListener(OnSignInPanelCloseClick);
         CheckButton.onClick.AddListener(OnCheckButtonClick);

@@ -89,6 +89,12 @@ public class UIShopPanel : BaseView
 
     void AddButtonListen()
     {
+        for (int i = 0; i < ClickBtns.Length; i++)
+        {
+            int id = i;
+            ClickBtns[i].onClick.AddListener(() => initPurchaserlistener(id));
+        }
+        transform.Find("BG/Gen/VedioButton").GetComponent<Button>().onClick.AddListener(OnShopVedioButtonClick);
     }
     void AddhoodleButtonListen()
     {
