@@ -55,7 +55,7 @@ public class LevelBuilder : MonoBehaviour
     public void LoadRow(string row, int rowIndex, int scale)
     {
         MapRoot root = GetComponent<MapRoot>();
-        string[] cells = row.Split(new[] { ' ', '\t', '\r' }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] cells = row.Split(new[] { ' ', '\t', '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
         for (int col = 0; col < cells.Length; col++)
         {
             string cell = cells[col];

@@ -33,7 +33,6 @@ public class MapRoot : MonoBehaviour
     {
         _IsDie = false;
         Time.timeScale = 1f;
-        QueueObj.SetActive(true);
     }
 
     public void ClearColliders()
@@ -168,10 +167,9 @@ public class MapRoot : MonoBehaviour
     public void GoLevelHome()
     {
         mGameData.OnBattle = false;
-        shootGun.ClearBalls();
+        shootGun.StopShooting();
         ClearColliders();
         DesPreview();
-        QueueObj.SetActive(false);
         CountReborn = 1;
         _IsDie = false;
     }

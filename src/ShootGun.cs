@@ -73,13 +73,7 @@ public class ShootGun : MonoBehaviour
     {
         if (isShooting && allFired && mGameData.BallNum <= 0)
         {
-            isShooting = false;
-            foreach (RigdiBall ball in balls)
-            {
-                // A ball that landed before the first landing point was known joins the others.
-                ball.StopMoving();
-                ball.transform.position = new Vector3(mGameData.dropPoint.x, 0.75f, 0f);
-            }
+            StopShooting();
             GameController._instance.mapRoot.BattlePanel().ShowBallCount(mGameData.dropPoint, ballNum, true);
             GameController._instance.mapRoot.RoundEnd();
         }
@@ -90,20 +84,26 @@ public class ShootGun : MonoBehaviour
         aim.SetActive(false);
     }
 
-    public void ClearBalls()
+    /// <summary>The round ends where it is: every ball joins the others at the drop point.</summary>
+    public void StopShooting()
     {
         StopAllCoroutines();
-        foreach (RigdiBall ball in balls) Destroy(ball.gameObject);
-        balls.Clear();
-        ballNum = 0;
         isShooting = false;
         isUpPress = false;
+        foreach (RigdiBall ball in balls)
+        {
+            ball.StopMoving();
+            ball.transform.position = new Vector3(mGameData.dropPoint.x, 0.75f, 0f);
+        }
     }
 
     /// <summary>A new run: n balls wait at the middle of the ball line.</summary>
     public void InitBallList(int n)
     {
-        ClearBalls();
+        StopShooting();
+        foreach (RigdiBall ball in balls) Destroy(ball.gameObject);
+        balls.Clear();
+        ballNum = 0;
         mGameData.dropPoint = new Vector2(transform.position.x, 0.75f);
         for (int i = 0; i < n; i++) AddBall2List();
         GameController._instance.mapRoot.BattlePanel().ShowBallCount(mGameData.dropPoint, ballNum, true);

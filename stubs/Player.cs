@@ -48,26 +48,24 @@ public static class Player
     {
         string[] parts = line.Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         string arg = parts.Length > 1 ? parts[1].Trim() : "";
-        try
+        switch (parts[0])
         {
-            switch (parts[0])
-            {
-                case "click": return Click(arg);
-                case "touch":
-                    string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                    Input.Press(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
-                    Lifecycle.Frame();
-                    Lifecycle.Frame();
-                    return "touched " + arg;
-                case "wait":
-                    Wait(float.Parse(arg, CultureInfo.InvariantCulture));
-                    return "waited " + arg + " s";
-                case "show": return Show(arg);
-                default: return "unknown command: " + parts[0] + " (click PATH, touch X Y, wait SECONDS, show [PATH], quit)";
-            }
+            case "click": return Click(arg);
+            case "touch":
+                string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                    || !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) return "usage: touch X Y";
+                Input.Press(x, y);
+                Lifecycle.Frame();
+                Lifecycle.Frame();
+                return "touched " + arg;
+            case "wait":
+                if (!float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) return "usage: wait SECONDS";
+                Wait(seconds);
+                return "waited " + arg + " s";
+            case "show": return Show(arg);
+            default: return "unknown command: " + parts[0] + " (click PATH, touch X Y, wait SECONDS, show [PATH], quit)";
         }
-        catch (FormatException) { return "bad number in: " + line; }
-        catch (IndexOutOfRangeException) { return "missing value in: " + line; }
     }
 
     public static void Wait(float seconds)

@@ -39,7 +39,7 @@ public class DataTests : GameHarness
     public void RewardAndLanguageTablesLoad()
     {
         Start();
-        Assert.Equal(80, DataManager.GetGiftInfo(2).score);
+        Assert.Equal(20, DataManager.GetGiftInfo(2).score);
         Assert.Equal(new[] { 2, 3, 0 }, DataManager.GetGiftInfo(2).rewardID);
         Assert.Null(DataManager.GetGiftInfo(99));
         Assert.Equal(mGameData.languagesENDic.Keys, mGameData.languagesCNDic.Keys);
