@@ -56,7 +56,9 @@ public class UIH_Battle : UIBattle
         DateTime now = DateTime.Now;
         DateTime open = new DateTime(now.Year, now.Month, 1).AddDays(Math.Min(mGameData.OpenGiftTimeDay, 31) - 1)
             .AddHours(mGameData.OpenGiftTimeHour).AddMinutes(mGameData.OpenGiftTimerMinute).AddSeconds(mGameData.OpenGiftTimerSecond);
-        if (open > now.AddHours(openHours)) open = open.AddMonths(-1);
+        // The saved time holds no month: take the one that puts it nearest to now.
+        if ((open - now).TotalDays > 15) open = open.AddMonths(-1);
+        else if ((open - now).TotalDays < -15) open = open.AddMonths(1);
         TimeSpan left = open - now;
         if (left <= TimeSpan.Zero)
         {
