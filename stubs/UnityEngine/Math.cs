@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public Vector3(float x, float y) : this(x, y, 0) { }
         public static Vector3 zero => new Vector3(0, 0, 0);
         public static Vector3 one => new Vector3(1, 1, 1);
         public static Vector3 up => new Vector3(0, 1, 0);
@@ -69,7 +68,6 @@ namespace UnityEngine
 
         // Unity applies Z, then X, then Y.
         public static Quaternion Euler(Vector3 e) => Axis(Vector3.up, e.y) * Axis(new Vector3(1, 0, 0), e.x) * Axis(new Vector3(0, 0, 1), e.z);
-        public static Quaternion Euler(float x, float y, float z) => Euler(new Vector3(x, y, z));
 
         public static Quaternion FromToRotation(Vector3 from, Vector3 to)
         {
@@ -141,7 +139,6 @@ namespace UnityEngine
     {
         public static System.Random Source = new System.Random();
         public static int Range(int min, int max) => max <= min ? min : Source.Next(min, max);
-        public static float Range(float min, float max) => min + (float)Source.NextDouble() * (max - min);
     }
 
     public struct Rect

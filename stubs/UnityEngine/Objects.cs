@@ -16,8 +16,6 @@ namespace UnityEngine
         public virtual string name { get; set; }
         public static implicit operator bool(Object o) => o != null;
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, Vector3.zero, Quaternion.identity) as T;
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -102,13 +100,6 @@ namespace UnityEngine
             foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
                 Lifecycle.Find(mb.GetType(), method, 1)?.Invoke(mb, new[] { value });
         }
-
-        /// <summary>A path from a root, "Canvas/UIMain/TopPlane"; only active objects are found.</summary>
-        public static GameObject Find(string path)
-        {
-            GameObject go = Scene.FindPath(path);
-            return go != null && go.activeInHierarchy ? go : null;
-        }
     }
 
     public class Component : Object
@@ -121,7 +112,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform _parent;
@@ -132,7 +123,6 @@ namespace UnityEngine
         public Transform parent { get => _parent; set => SetParent(value); }
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -252,8 +242,6 @@ namespace UnityEngine
             }
             return found?.gameObject;
         }
-
-        public static void Clear() => roots.Clear();
     }
 
     public class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }

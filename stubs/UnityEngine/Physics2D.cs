@@ -183,7 +183,5 @@ namespace UnityEngine
             t = tmin;
             return true;
         }
-
-        public static void Reset() => touching.Clear();
     }
 }

@@ -23,8 +23,6 @@ namespace UnityEngine
             deltaTime = unscaledDeltaTime * timeScale;
             time += deltaTime;
         }
-
-        public static void Reset() { timeScale = 1f; deltaTime = time = fixedAccumulator = 0; }
     }
 
     public static class Input
@@ -61,7 +59,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 7f;
         public Color backgroundColor;
         public static Camera main => Scene.roots.Select(r => r.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.tag == "MainCamera");
@@ -99,10 +96,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, isPlaying;
-        public void Play() { isPlaying = true; Console.WriteLine("[sound] " + clip?.name); }
+        public bool loop;
+        public void Play() => Console.WriteLine("[sound] " + clip?.name);
         public void PlayOneShot(AudioClip c) => Console.WriteLine("[sound] " + c?.name);
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
     }
 
     public static class Resources
@@ -165,10 +162,6 @@ namespace UnityEngine
         public static int GetInt(string key) => Data.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : 0;
         public static void SetString(string key, string value) => Set(key, value);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteAll() { data = new Dictionary<string, JsonElement>(); Save(); }
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Data, new JsonSerializerOptions { WriteIndented = true, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
-        /// <summary>Forgets what was read, so the next read loads the file again.</summary>
-        public static void Reload() => data = null;
     }
 }
