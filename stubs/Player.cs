@@ -112,7 +112,7 @@ public static class Player
                 case Image i when i.sprite != null && i.sprite.name.StartsWith("downloaded"): sb.Append(" [").Append(i.sprite.name).Append(']'); break;
                 case Button b: sb.Append(b.interactable && b.enabled ? " [button]" : " [button, off]"); break;
                 case TextMesh m: sb.Append(" '").Append(m.text).Append('\''); break;
-                case Transform tr when go.GetComponent<Rigidbody2D>() != null || go.GetComponent<BoxCollider2D>() != null:
+                case Transform tr when go.GetComponent<Collider2D>() != null:
                     sb.Append(" at ").Append(tr.position.ToString()); break;
             }
         }
