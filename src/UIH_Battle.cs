@@ -47,6 +47,7 @@ public class UIH_Battle : UIBattle
         mGameData.OpenGiftTimerMinute = open.Minute;
         mGameData.OpenGiftTimerSecond = open.Second;
         giftPanel.SetActive(false);
+        PanelManager.instance.uiMain.ShowH_BallEffect();
     }
 
     /// <summary>Opens the treasure again once its time has passed, else shows the time left.</summary>

@@ -39,6 +39,7 @@ public class ModeTests : BattleHarness
         Assert.Equal(new[] { 1, 2, 1, 2, 2 }, mGameData.DBPropNums.Values.ToArray());
         Assert.True(mGameData.isAward);
         Assert.False(Active("Canvas/UIH_Battle/Gift"));
+        Assert.False(Active("Canvas/UIMain/BottonPlane/BG/H_BALL/H_Ball_glow"));
         mGameData.CurrentScore = 300;
         Wait(0.1f);
         Assert.Equal(new[] { 1, 2, 1, 2, 2 }, mGameData.DBPropNums.Values.ToArray());
