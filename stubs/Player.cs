@@ -93,6 +93,7 @@ public static class Player
         {
             GameObject go = Scene.FindPath(path);
             if (go == null) return "nothing at " + path;
+            if (!go.activeInHierarchy) return path + " is not active";
             Print(go, 0, sb);
         }
         return sb.ToString().TrimEnd();
