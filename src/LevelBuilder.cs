@@ -35,8 +35,7 @@ public class LevelBuilder : MonoBehaviour
 
     static string Text(string path)
     {
-        TextAsset asset = Resources.Load<TextAsset>(path);
-        return asset == null ? null : asset.text;
+        return Resources.Load<TextAsset>(path).text;
     }
 
     /// <summary>Empties the map and builds the blocks and props of this one.</summary>

@@ -94,7 +94,7 @@ public static class HexColor
     public static Color HexToColor(string hex)
     {
         float Part(int i) => System.Convert.ToInt32(hex.Substring(i * 2, 2), 16) / 255f;
-        return new Color(Part(0), Part(1), Part(2), hex.Length >= 8 ? Part(3) : 1f);
+        return new Color(Part(0), Part(1), Part(2), Part(3));
     }
 }
 

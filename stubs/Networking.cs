@@ -23,7 +23,7 @@ namespace UnityEngine.Networking
 
         public static UnityWebRequest Get(string url) => new UnityWebRequest { url = url };
 
-        public AsyncOperation Send() => new Request(this, Fetch());
+        public AsyncOperation Send() => new Request(Fetch());
 
         async Task Fetch()
         {
@@ -43,7 +43,7 @@ namespace UnityEngine.Networking
         class Request : AsyncOperation
         {
             readonly Task task;
-            public Request(UnityWebRequest owner, Task task) { this.task = task; }
+            public Request(Task task) { this.task = task; }
             public override bool isDone { get { task.Wait(); return true; } }
         }
     }

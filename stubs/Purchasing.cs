@@ -7,9 +7,9 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum ProductType { Consumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
     public interface IStoreListener
@@ -73,7 +73,6 @@ namespace UnityEngine.Purchasing
         public static bool Pays;
         readonly IStoreListener listener;
         readonly ProductCollection collection = new ProductCollection();
-        internal readonly List<string> bought = new List<string>();
 
         internal Store(IStoreListener listener, ConfigurationBuilder builder)
         {
@@ -87,7 +86,6 @@ namespace UnityEngine.Purchasing
         {
             if (!Pays) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
             product.receipt = "stand-in receipt " + product.definition.id;
-            bought.Add(product.definition.id);
             listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
         }
 

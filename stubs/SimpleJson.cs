@@ -18,10 +18,7 @@ namespace SimpleJson
         public override string ToString() => JsonSerializer.Serialize<object>(this, JsonObject.Options);
     }
 
-    public class JsonArray : List<object>
-    {
-        public override string ToString() => JsonSerializer.Serialize<object>(this, JsonObject.Options);
-    }
+    public class JsonArray : List<object> { }
 
     public static class SimpleJson
     {

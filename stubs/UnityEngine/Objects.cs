@@ -54,7 +54,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool asset, bool ui = false)
@@ -358,7 +357,6 @@ namespace UnityEngine
                     co.child = null;
                     continue;
                 }
-                if (y is Coroutine started) { co.child = started; if (started.routine != null) return; continue; }
                 if (y is WaitForSeconds ws) { co.wait = new WaitForSeconds(Time.time + ws.seconds); return; }
                 co.wait = y;
                 return;

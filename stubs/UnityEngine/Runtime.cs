@@ -44,7 +44,7 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, OSXPlayer, WindowsPlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, OSXPlayer }
 
     public static class Application
     {
@@ -81,9 +81,8 @@ namespace UnityEngine
     public class AudioClip : Object { }
     public class Texture2D : Object
     {
-        public int width, height;
         public byte[] bytes = new byte[0];
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
         public bool LoadImage(byte[] data) { bytes = data; return true; }
     }
     public class Material { public Color color; }
@@ -91,7 +90,7 @@ namespace UnityEngine
     public class Renderer : Component { public bool enabled = true; public Material material = new Material(); }
     public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
-    public class TextMesh : Component { public string text = ""; public Color color = Color.white; }
+    public class TextMesh : Component { public string text = ""; }
 
     public class AudioSource : Behaviour
     {

@@ -38,6 +38,6 @@ namespace UnityEngine.UI
 
     public class Scrollbar : Behaviour { public float value; }
     public class Slider : Behaviour { public float value; }
-    public class RectOffset { public int left, right, top, bottom; }
+    public class RectOffset { public int left; }
     public class GridLayoutGroup : Behaviour { public RectOffset padding = new RectOffset(); }
 }
