@@ -60,6 +60,12 @@ public class GameController : MonoBehaviour
         StartGame();
     }
 
+    /// <summary>The player sends this when the program ends; the profile is saved then.</summary>
+    void OnApplicationQuit()
+    {
+        DataManager.SavePlayerDataNormal();
+    }
+
     public void StartGame()
     {
         mGameData.OnBattle = false;

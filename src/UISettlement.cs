@@ -214,6 +214,8 @@ public class UISettlement : BaseView {
             JudgeStar();
             isSuccess = false;
         }
+        DataManager.LoadLevelStarInfo();
+        PanelManager.instance.uiMain.UpdateTotalStar();
  
        
         HideFail();
@@ -308,9 +310,8 @@ public class UISettlement : BaseView {
         SoundManager.Instance.PlaySoundAudio("Click");
         UnityAdsAndAdmob.ShowInterstitial();
         UnityAdsAndAdmob.ShowInterstitial();
-        // Star info is reloaded only when currentLevel is below the number of levels.
-        if (mGameData.currentLevel < GameController._instance.mapRoot.levelBuilder.levelCount.Length)
-            DataManager.LoadLevelStarInfo();
+        DataManager.LoadLevelStarInfo();
+        PanelManager.instance.uiMain.UpdateTotalStar();
         PanelManager.instance.uiBattle.Remove();
         PanelManager.instance.uiBattle.ReSetScore();
         GameController._instance.pm.CloseCurrentPanel();

@@ -4,7 +4,7 @@
 //   touch X Y    the left mouse button goes down at screen point X Y, and up on the next frame
 //   wait SECONDS runs frames for that much game time
 //   show [PATH]  prints the active objects under PATH (all roots when none)
-//   quit         ends the program, as the end of input does
+//   quit         ends the program, as the end of input does; both send OnApplicationQuit to the scripts
 using System;
 using System.Globalization;
 using System.IO;
@@ -41,6 +41,7 @@ public static class Player
             if (line == "quit") break;
             if (line.Length > 0) output.WriteLine(Command(line));
         }
+        foreach (MonoBehaviour mb in Lifecycle.Active()) Lifecycle.Call(mb, "OnApplicationQuit");
     }
 
     /// <summary>Carries out one typed command and answers what came of it.</summary>

@@ -78,6 +78,8 @@ public class BattleTests : BattleHarness
         Assert.True(Active("Canvas/UIMain"));
         Assert.False(Active("Canvas/UIBattle"));
         Assert.True(Active(Levels + "LevelItems(Clone)[0]/BG/UnLock/Star2"));
+        Assert.Equal("2", Text("Canvas/UIMain/TopPlane/BG/TotalStar/Text"));
+        Assert.Equal("101", Text("Canvas/UIMain/TopPlane/BG/Used/Text"));
         Assert.True(Active(Levels + "LevelItems(Clone)[1]/BG/UnLock"));
         Assert.Empty(Map.BaseColliders);
     }

@@ -46,6 +46,21 @@ public class ShopTests : GameHarness
     }
 
     [Fact]
+    public void ABoughtSkinInUseIsKeptWhenTheProgramEnds()
+    {
+        Start();
+        mGameData.CurrentGems = 1000;
+        OpenSkins();
+        Click(Skins + "Skin1");
+        Click(Skins + "Skin1");
+        Player.Run(new System.IO.StringReader("quit"), output);
+        Restart();
+        Assert.True(mGameData.DBBallPerfabs["1"]);
+        Assert.Equal(1, mGameData.CurrentBallPerfabs);
+        Assert.Equal(200, mGameData.CurrentGems);
+    }
+
+    [Fact]
     public void AGemPackIsGrantedOnlyWhenTheStorePays()
     {
         Start();
