@@ -32,9 +32,4 @@ public class PropBaseCollider : BaseCollider
         HasUsed = false;
         mSprite.enabled = true;
     }
-
-    public override void HideThisCollider()
-    {
-        base.HideThisCollider();
-    }
 }

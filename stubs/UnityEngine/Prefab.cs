@@ -118,10 +118,7 @@ namespace UnityEngine
         static object Value(GameObject root, Type type, string v, bool ui)
         {
             if (type == typeof(Sprite)) return new Sprite { name = v };
-            if (type == typeof(AudioClip)) return new AudioClip { name = v };
-            if (type == typeof(string)) return v;
             if (type == typeof(bool)) return bool.Parse(v);
-            if (type.IsEnum) return Enum.Parse(type, v);
             if (type.IsPrimitive) return Convert.ChangeType(v, type, CultureInfo.InvariantCulture);
             GameObject go = Path(root, v, ui);
             if (type == typeof(GameObject)) return go;
