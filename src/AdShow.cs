@@ -35,6 +35,10 @@ public class AdShow : MonoBehaviour
             var options = new ShowOptions { resultCallback = HandleShowResult };
             Advertisement.Show("rewardedVideo", options);
         }
+        else
+        {
+            HandleShowResult(ShowResult.Failed);
+        }
     }
 
     static Action<ShowResult> bp;

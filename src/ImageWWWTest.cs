@@ -11,6 +11,8 @@ public class ImageWWWTest : MonoBehaviour
     private Image mimage;
 
     List<Sprite> SpriteList = new List<Sprite>();
+    // The store address of each sprite in SpriteList, at the same index, as downloads finish in any order.
+    List<string> SpriteUrls = new List<string>();
     List<string> appstreUrls = new List<string>();
     List<string> ImagesUrls = new List<string>();
     Queue<string> ImageQueue = new Queue<string>();
@@ -26,7 +28,7 @@ public class ImageWWWTest : MonoBehaviour
     {
         btn = GetComponent<Button>();
         mimage = GetComponent<Image>();
-        btn.onClick.AddListener(() => Application.OpenURL(appstreUrls[CurrentLoopIndex]));
+        btn.onClick.AddListener(() => Application.OpenURL(SpriteUrls[CurrentLoopIndex]));
     }
 
     void Start()
@@ -87,6 +89,7 @@ public class ImageWWWTest : MonoBehaviour
         appstreUrls.Clear();
         ImagesUrls.Clear();
         SpriteList.Clear();
+        SpriteUrls.Clear();
         ImageCount = 0;
         CurrentImageDown = 0;
         www = UnityWebRequest.Get("http://ads.example/ad_info?gameId=YOUR_GAME_ID");
@@ -121,6 +124,13 @@ public class ImageWWWTest : MonoBehaviour
         if (www.isError)
         {
             Debug.Log("ImageERROR " + www.error);
+            // A picture that can't be had leaves the count, so the others still take turns.
+            ImageCount--;
+            if (CurrentImageDown == ImageCount && CurrentImageDown != 0)
+            {
+                isLoopShow = true;
+                mimage.enabled = true;
+            }
         }
         else
         {
@@ -129,6 +139,7 @@ public class ImageWWWTest : MonoBehaviour
             Texture2D texture2D = new Texture2D(128, 128);
             texture2D.LoadImage(bytes);
             LoopImageADS(texture2D);
+            SpriteUrls.Add(appstreUrls[ImagesUrls.IndexOf(Url)]);
             CurrentImageDown++;
             if (CurrentImageDown == ImageCount)
             {
@@ -144,7 +155,7 @@ public class ImageWWWTest : MonoBehaviour
 
     void LoopImageADS(Texture2D texture2D)
     {
-        Sprite sprite = Sprite.Create(texture2D, new Rect(0, 0, 128, 128), Vector2.zero, 0.01f);
+        Sprite sprite = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), Vector2.zero, 0.01f);
         mimage.sprite = sprite;
         SpriteList.Add(sprite);
     }

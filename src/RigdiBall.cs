@@ -271,7 +271,7 @@ public class RigdiBall : MonoBehaviour
 
             CheckHit();
             hitL = Physics2D.Raycast(_BallPoint0.position, rayL.direction, 0.08f, 8704);
-            hitR = Physics2D.Raycast(_BallPoint1.position, rayL.direction, 0.08f, 8704);
+            hitR = Physics2D.Raycast(_BallPoint1.position, rayR.direction, 0.08f, 8704);
         }
 
 

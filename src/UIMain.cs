@@ -507,7 +507,7 @@ public class UIMain : BaseView
     void OnCheckButtonClick()
     {
         SoundManager.Instance.PlaySoundAudio("Click");
-        switch (mGameData.CurrentSignInTimes)
+        switch (mGameData.CurrentSignInTimes % 7)
         {
             case 0: mGameData.CurrentGems +=50; OnInOneSingTips(1,ItemSprite[0],50); break;
             case 1: DataManager.AddPropNum(0, 1); OnInOneSingTips(1, ItemSprite[1],1); break;
@@ -517,18 +517,17 @@ public class UIMain : BaseView
             case 5: mGameData.CurrentGems += 350; OnInOneSingTips(1, ItemSprite[0], 350); break;
             case 6: 
                 mGameData.CurrentGems += 400;DataManager.AddPropNum(0, 1); DataManager.AddPropNum(2, 1);
-                OnInThreeSingTips(3,ItemSprite[0],ItemSprite[1],ItemSprite[2],350,1,1);
+                OnInThreeSingTips(3,ItemSprite[0],ItemSprite[1],ItemSprite[2],400,1,1);
                 break;
         }
         UpdateTotalStar();
         isSign = true;
-        // The stored stamp is the sum of year, month and day, not a date string, so distinct days
-        // can share a stamp (day 2 of one month equals day 1 of the next when months line up);
-        // OnCheckSign and ShowCheck compare against this same sum, so all three places must change
-        // together.
-        mGameData.SignInTimer = (DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day).ToString();
-        // CurrentSignInTimes counts claims already made; after the seventh it wraps to 1, not 0,
-        // so the day-1 check stays lit and the next claim pays the case 1 reward.
+        // The stored stamp is the date as yyyyMMdd; OnCheckSign, ShowCheck and CheckVedio use the
+        // same form, so all of them must change together.
+        mGameData.SignInTimer = DateTime.Now.ToString("yyyyMMdd");
+        // CurrentSignInTimes counts the days claimed this week; at 7 the week is over, so the claim
+        // pays day 1 (case 0 above) and the counter wraps to 1: the day-1 check lights and the next
+        // claim pays the case 1 reward.
         if (mGameData.CurrentSignInTimes == 7)
         {
             mGameData.CurrentSignInTimes = 1;
@@ -573,7 +572,7 @@ public class UIMain : BaseView
     {
         if (!string.IsNullOrEmpty(mGameData.SignInTimer))
         {
-            if (mGameData.SignInTimer == (DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day).ToString())
+            if (mGameData.SignInTimer == DateTime.Now.ToString("yyyyMMdd"))
             {
                 isCanAward = false;
             }
@@ -612,8 +611,8 @@ public class UIMain : BaseView
             }
         }
 
-        // Same sum stamp as in OnCheckButtonClick; a match means today is already claimed.
-        if (mGameData.SignInTimer == (DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day).ToString())
+        // Same date stamp as in OnCheckButtonClick; a match means today is already claimed.
+        if (mGameData.SignInTimer == DateTime.Now.ToString("yyyyMMdd"))
         {
             isCanAward = false;
         }
@@ -696,7 +695,7 @@ public class UIMain : BaseView
 
     void CheckVedio(int temp,int index)
     {
-        switch (temp)
+        switch (temp % 7)
         {
             // index scales every amount: 1 is the extra half after a normal claim, 2 is a full
             // doubled claim; amounts must match the case table in OnCheckButtonClick or the two
@@ -709,9 +708,7 @@ public class UIMain : BaseView
             case 5: mGameData.CurrentGems += 350*index;OnInOneSingTips(1, ItemSprite[0], 350*index); break;
             case 6:
                 mGameData.CurrentGems += 400 * index; DataManager.AddPropNum(0, index); DataManager.AddPropNum(2, index);
-                // The tip shows 350 * index gems while 400 * index is added, the same figures as
-                // case 6 of the normal claim.
-                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 350 * index, index, index);
+                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * index, index, index);
                 break;
         }
         UpdateTotalStar();
@@ -720,7 +717,7 @@ public class UIMain : BaseView
         if (index == 2)
         {
             isSign = true;
-            mGameData.SignInTimer = (DateTime.Now.Year + DateTime.Now.Month + DateTime.Now.Day).ToString();
+            mGameData.SignInTimer = DateTime.Now.ToString("yyyyMMdd");
             if (mGameData.CurrentSignInTimes == 7)
             {
                 mGameData.CurrentSignInTimes = 1;

@@ -44,9 +44,7 @@ public class UISetting : BaseView
             {
                 mGameData.currentPlusCount += 5;
                 Sprite[] sprites = new Sprite[] { addBallImage };
-                // The tip shows 3 while 5 balls are added to currentPlusCount, so the displayed
-                // number and the granted number differ.
-                int[] count = new int[] { 3 };
+                int[] count = new int[] { 5 };
                 GameController._instance.OpenUIAwardTip(1, sprites, count);
                 // Records the level the bonus was earned on and restarts its counter at zero.
                 mGameData.awardBallLevel = mGameData.currentLevel;

@@ -108,7 +108,7 @@ public class UISettlement : BaseView {
             {
                 mGameData.currentPlusCount += 5;
                 Sprite[] sprites = new Sprite[] { addBallImage };
-                int[] count = new int[] { 3 };
+                int[] count = new int[] { 5 };
                 GameController._instance.OpenUIAwardTip(1, sprites, count);
                 mGameData.awardBallLevel = mGameData.currentLevel;
                 mGameData.awardBallCount = 0;
@@ -421,6 +421,7 @@ public class UISettlement : BaseView {
         isReborn = true;
         GameController._instance.mapRoot.HideAnim();
         PanelManager.instance.uiSettlement.ShowFailPlane();
+        GameController._instance.mapRoot.CountReborn--;
         // A fill of 0 stops the countdown so the timeout cannot also run and decrement CountReborn
         // again.
         remainImage.fillAmount = 0;

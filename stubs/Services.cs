@@ -1,6 +1,7 @@
 // Stand-ins for the services the game calls and that can't be had here: Unity Ads (a video plays
-// at once and finishes, unless a test sets another result), Umeng analytics (prints each event),
-// and empty namespaces for imports that nothing uses (DOTween, ProCamera2D, Game Center).
+// at once and finishes, unless a test sets another result or has no video ready), Umeng
+// analytics (prints each event), and empty namespaces for imports that nothing uses (DOTween,
+// ProCamera2D, Game Center).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,7 +14,9 @@ namespace UnityEngine.Advertisements
     {
         /// <summary>What the next videos answer; only a test changes it.</summary>
         public static ShowResult NextResult = ShowResult.Finished;
-        public static bool IsReady(string placementId) => true;
+        /// <summary>Whether a video is loaded and can be shown; only a test changes it.</summary>
+        public static bool Ready = true;
+        public static bool IsReady(string placementId) => Ready;
         public static void Show(string placementId, ShowOptions options)
         {
             Console.WriteLine("[ad] " + placementId + ": " + NextResult);

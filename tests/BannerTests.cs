@@ -10,10 +10,12 @@ public class BannerTests : GameHarness
     const string Banner = "Canvas/UIMain/Banner";
     static Image BannerImage => Scene.FindPath(Banner).GetComponent<Image>();
 
-    [Fact]
-    public void TheBannerShowsTheServedPicturesInTurnAndOpensTheShownOnesStore()
+    [Theory]
+    [InlineData("1 2")]
+    [InlineData("1 missing 2")]
+    public void TheBannerShowsTheServedPicturesInTurnAndOpensTheShownOnesStore(string pictures)
     {
-        var server = new AdServer(0);
+        var server = new AdServer(0, pictures.Split(' '));
         HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + server.Port);
         try
         {

@@ -99,9 +99,10 @@ public class BattleTests : BattleHarness
     }
 
     [Theory]
-    [InlineData(ShowResult.Finished)]
-    [InlineData(ShowResult.Skipped)]
-    public void ABlockAtTheBottomOffersARevive(ShowResult video)
+    [InlineData(ShowResult.Finished, true)]
+    [InlineData(ShowResult.Skipped, true)]
+    [InlineData(ShowResult.Finished, false)]
+    public void ABlockAtTheBottomOffersARevive(ShowResult video, bool ready)
     {
         OpenAllLevels();
         Start();
@@ -111,10 +112,11 @@ public class BattleTests : BattleHarness
         Assert.True(Map._IsDie);
         Assert.True(Active(Settlement + "Reborn"));
         Advertisement.NextResult = video;
+        Advertisement.Ready = ready;
         Click(Settlement + "Reborn/BG/ContinueButton");
         Assert.False(Active(Settlement + "Reborn"));
         Assert.Equal(0, Map.CountReborn);
-        if (video == ShowResult.Finished)
+        if (video == ShowResult.Finished && ready)
         {
             Assert.False(Active(Settlement.TrimEnd('/')));
             Assert.True(mGameData.OnBattle);

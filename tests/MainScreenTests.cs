@@ -69,6 +69,21 @@ public class MainScreenTests : GameHarness
     }
 
     [Fact]
+    public void AfterTheSeventhDayTheNextClaimPaysDayOne()
+    {
+        Start();
+        mGameData.SignInTimer = "20261201";
+        mGameData.CurrentSignInTimes = 7;
+        DataManager.SavePlayerDataNormal();
+        Restart();
+        Assert.False(Active(Sign + "BG/Day7/Check"));
+        Click(Sign + "BG/SignInButton");
+        Assert.Equal(150, mGameData.CurrentGems);
+        Assert.Equal(1, mGameData.CurrentSignInTimes);
+        Assert.True(Active(Sign + "BG/Day1/Check"));
+    }
+
+    [Fact]
     public void SignInVideoPaysOnlyWhenFinished()
     {
         Start();

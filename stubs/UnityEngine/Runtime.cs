@@ -75,15 +75,29 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, name = "downloaded " + texture.bytes.Length + " bytes" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        {
+            if (rect.x + rect.width > texture.width || rect.y + rect.height > texture.height)
+                throw new ArgumentException($"Could not create sprite ({rect.x}, {rect.y}, {rect.width}, {rect.height}) from a {texture.width}x{texture.height} texture.");
+            return new Sprite { texture = texture, name = "downloaded " + texture.bytes.Length + " bytes" };
+        }
     }
     public class AudioClip : Object { }
     public class Texture2D : Object
     {
         public byte[] bytes = new byte[0];
-        public Texture2D(int width, int height) { }
-        public bool LoadImage(byte[] data) { bytes = data; return true; }
+        public int width, height;
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+        /// <summary>Takes a PNG; the texture takes the picture's size from its header.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            if (data.Length < 24) return false;
+            bytes = data;
+            width = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(16));
+            height = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(20));
+            return true;
+        }
     }
     public class Material { public Color color; }
 

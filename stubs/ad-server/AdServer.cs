@@ -1,10 +1,13 @@
 // Stand-in for the cross-promotion ad server: answers /ad_info with a JSON array of
 // {"a": picture address, "b": store address} and serves blank placeholder PNG pictures, for
 // whatever host the request names, so the game reaches it as an HTTP proxy (http_proxy).
-// Start: dotnet run --project stubs/ad-server -- PORT   (listens on 127.0.0.1)
+// Start: dotnet run --project stubs/ad-server -- PORT [PICTURE...]   (listens on 127.0.0.1)
+// PICTUREs name the listed ads (default 1 2): picture N (1 to 63) is N x N pixels, links to
+// https://store.example/app/N, and a name that is no such number lists an ad whose picture is missing.
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -13,10 +16,12 @@ using System.Threading.Tasks;
 public class AdServer
 {
     readonly TcpListener listener;
+    readonly string[] pictures;
     public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 
-    public AdServer(int port)
+    public AdServer(int port, params string[] pictures)
     {
+        this.pictures = pictures.Length > 0 ? pictures : new[] { "1", "2" };
         listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         Task.Run(Serve);
@@ -24,7 +29,7 @@ public class AdServer
 
     public static void Main(string[] args)
     {
-        var server = new AdServer(args.Length > 0 ? int.Parse(args[0]) : 8080);
+        var server = new AdServer(args.Length > 0 ? int.Parse(args[0]) : 8080, args.Skip(1).ToArray());
         Console.WriteLine("ad server on 127.0.0.1:" + server.Port);
         Task.Delay(-1).Wait();
     }
@@ -57,8 +62,8 @@ public class AdServer
             byte[] body;
             string type = "application/json";
             if (target.AbsolutePath == "/ad_info")
-                body = Encoding.UTF8.GetBytes($"[{{\"a\":\"http://{target.Authority}/pic/1.png\",\"b\":\"https://store.example/app/1\"}}," +
-                                              $"{{\"a\":\"http://{target.Authority}/pic/2.png\",\"b\":\"https://store.example/app/2\"}}]");
+                body = Encoding.UTF8.GetBytes("[" + string.Join(",", pictures.Select(p =>
+                    $"{{\"a\":\"http://{target.Authority}/pic/{p}.png\",\"b\":\"https://store.example/app/{p}\"}}")) + "]");
             else if (target.AbsolutePath.StartsWith("/pic/") && int.TryParse(Path.GetFileNameWithoutExtension(target.AbsolutePath), out int n) && n > 0 && n < 64)
             {
                 body = BlankPng(n, n);
