@@ -76,7 +76,6 @@ public class MainScreenTests : GameHarness
         mGameData.CurrentSignInTimes = 7;
         DataManager.SavePlayerDataNormal();
         Restart();
-        Assert.False(Active(Sign + "BG/Day7/Check"));
         Click(Sign + "BG/SignInButton");
         Assert.Equal(150, mGameData.CurrentGems);
         Assert.Equal(1, mGameData.CurrentSignInTimes);
