@@ -29,12 +29,6 @@ public class ShootGun : MonoBehaviour
         InputManager.OnUnPress += OnUnPress;
     }
 
-    void OnDestroy()
-    {
-        InputManager.OnPress -= OnPress;
-        InputManager.OnUnPress -= OnUnPress;
-    }
-
     void OnPress(Vector3 pos)
     {
         if (isShooting || balls.Count == 0 || pos.y <= 0.9f) return;
