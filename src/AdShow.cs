@@ -41,8 +41,6 @@ public class AdShow : MonoBehaviour
         }
     }
 
-    static Action<ShowResult> bp;
-
     private static void HandleShowResult(ShowResult result)
     {
         switch (result)

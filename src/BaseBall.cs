@@ -258,8 +258,6 @@ public class BaseBall : MonoBehaviour
                         if (mGameData.hasDropPoint)
                         {
 
-                            float dragdir = hit.point.x + GameController._instance.mapRoot.transform.position.x;
-
                             mGameData.dropPoint = new Vector2(
 
                                 Mathf.Clamp(hit.point.x, 0f, 2.6f + GameController._instance.mapRoot.transform.position.x),
@@ -296,8 +294,6 @@ public class BaseBall : MonoBehaviour
                     if (mGameData.hasDropPoint)
                     {
 
-                        float dragdir = hit.point.x + GameController._instance.mapRoot.transform.position.x;
-
                         mGameData.dropPoint = new Vector2(
 
                             Mathf.Clamp(hit.point.x, 0f, 2.6f + GameController._instance.mapRoot.transform.position.x),
@@ -310,7 +306,6 @@ public class BaseBall : MonoBehaviour
                 else
                 {
                     //---反射开始
-                    Vector2 dd = DirectionVec2;
                     Vector2 AB = hit.point - new Vector2(Origin.x, Origin.y);
                     Vector2 AC = Vector2.Reflect(AB, hit.normal);
 

@@ -72,11 +72,8 @@ public class DataManager : MonoBehaviour
             for (int i = 0; i < _LevelItems.Count; i++)
             {
                 JsonObject mJdata = new JsonObject();
-                int GateIndex = 0;
+                int GateIndex = _LevelItems[i].LevelID;
                 int score= 0;
-                int currentOpenLevel = 1;
-                GateIndex = _LevelItems[i].LevelID;
-                currentOpenLevel = mGameData.currentLevel;
                 mJdata.Add("ID", GateIndex);
                 mJdata.Add("ScoreStar", score);
                 //初始化的时候看一下是否需要解锁
@@ -95,8 +92,7 @@ public class DataManager : MonoBehaviour
         {
             // The saved string replaces the in-memory table as a whole; stored levels missing from
             // _LevelItems stay in it untouched.
-            JsonObject Jdata = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("JdataStar"));
-            mGameData.DBJdata = Jdata;
+            mGameData.DBJdata = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("JdataStar"));
             //加载数据
             TotalStar = 0;
             for (int i = 0; i < _LevelItems.Count; i++)
@@ -343,8 +339,7 @@ public class DataManager : MonoBehaviour
             // Each field is read only when its key is present; a missing key leaves the mGameData
             // field as it was.
             mGameData.first = false;
-            JsonObject mPlayData = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("PlayerData"));
-            mGameData.DBPlayerData = mPlayData;
+            mGameData.DBPlayerData = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(PlayerPrefs.GetString("PlayerData"));
             //读取签到数据
             if (mGameData.DBPlayerData.ContainsKey("SignInTimer"))
             {
@@ -514,8 +509,7 @@ public class DataManager : MonoBehaviour
         JsonObject language = SimpleJson.SimpleJson.DeserializeObject<JsonObject>(LanguagesFile.text);
 
         //英文
-        JsonObject lanEN = language.GetJsonObject("EN");
-        JsonObject json= lanEN;
+        JsonObject json = language.GetJsonObject("EN");
         mGameData.languagesENDic.Add("Language", json.GetString("Language"));
         mGameData.languagesENDic.Add("SignName", json.GetString("SignName"));
         mGameData.languagesENDic.Add("SignIn", json.GetString("SignIn"));
@@ -578,8 +572,7 @@ public class DataManager : MonoBehaviour
 
 
         //中文
-        JsonObject lanCN = language.GetJsonObject("CN");
-        json = lanCN;
+        json = language.GetJsonObject("CN");
         mGameData.languagesCNDic.Add("Language", json.GetString("Language"));
         mGameData.languagesCNDic.Add("SignName", json.GetString("SignName"));
         mGameData.languagesCNDic.Add("SignIn", json.GetString("SignIn"));

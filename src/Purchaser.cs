@@ -76,7 +76,6 @@ public class Purchaser : MonoBehaviour, IStoreListener
         {
             var product = m_Controller.products.WithID(payIDs[i]);
             string pstr = product.metadata.localizedPriceString;
-            decimal price = product.metadata.localizedPrice;
             DayPrices.Add(pstr);
         }
     }

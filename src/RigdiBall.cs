@@ -331,7 +331,6 @@ public class RigdiBall : MonoBehaviour
             {
                 if (mGameData.hasDropPoint)
                 {
-                    float dragdir = other.contacts[0].point.x + GameController._instance.mapRoot.transform.position.x;
                     mGameData.dropPoint = new Vector2(
                         Mathf.Clamp(other.contacts[0].point.x, 0f, 2.6f + GameController._instance.mapRoot.transform.position.x),
                         Mathf.Clamp(other.contacts[0].point.y, 0f, 1f));

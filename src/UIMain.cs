@@ -70,7 +70,6 @@ public class UIMain : BaseView
         GridLayoutGroup grid = transform.Find("CenterContent/Scroll View/Viewport/Content").GetComponent<GridLayoutGroup>();
         if (type == ResolutionType.Screen_Large_IphoneX)
         {
-            Transform scoreTop = transform.Find("TopPlane");
             Transform bottomplane = transform.Find("BottonPlane");
             grid.padding.left = -45;
             bottomplane.localPosition = new Vector3(0, 140, 0);
@@ -223,7 +222,6 @@ public class UIMain : BaseView
     public void CaculateLevelItemListPos()
     {
         int closeIndex = 0;
-        int totalStar = 0;
         float posY = 0;
         // closeIndex ends as the highest unlocked index, not the count of unlocked levels, so a
         // locked gap below it does not matter.
@@ -234,7 +232,6 @@ public class UIMain : BaseView
                 closeIndex = i;
             }
         }
-        totalStar = _LevelItems.Count;
 
         // Up to the eleventh unlocked level the list stays at the top through the scrollbar
         // instead of moving content.
@@ -661,8 +658,7 @@ public class UIMain : BaseView
 
         // The counter is copied before the ad plays so the callback uses the day shown when the
         // button was pressed, even if a claim changes the counter meanwhile.
-        int temp=0;
-        temp = mGameData.CurrentSignInTimes;
+        int temp = mGameData.CurrentSignInTimes;
         UnityAdsAndAdmob._ins.ShowRewardVedio((state) =>
         {
             if (state == 1)

@@ -27,7 +27,6 @@ public class UIShopPanel : BaseView
     private GameObject ballPanel;
 
     private bool isFinish;
-    private static Action cs;
 
     // Use this for initialization
     void Start()
