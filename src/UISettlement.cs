@@ -228,7 +228,7 @@ public class UISettlement : BaseView {
     /// </summary>
     void BackMainButton()
     {
-        Umeng.GA.FinishLevel(("Level-"+mGameData.currentLevel));
+        Umeng.GA.FinishLevel("Level-"+mGameData.currentLevel);
          GameController._instance.mapRoot.CountReborn = 1;
         GameController._instance.mapRoot._IsDie = false;
         UnityAdsAndAdmob.ShowInterstitial();
@@ -286,7 +286,7 @@ public class UISettlement : BaseView {
 
         PanelManager.instance.uiBattle.ReSetScore();
         HideSuccess();
-        Umeng.GA.StartLevel(("Level-" + mGameData.currentLevel));
+        Umeng.GA.StartLevel("Level-" + mGameData.currentLevel);
 
     }
     void OnCancelButtonClick()
@@ -594,7 +594,7 @@ public class UISettlement : BaseView {
             star[0].SetActive(true);
             // The one-star case sets the slider before the wait; the other cases advance it right
             // away.
-            starSlider.value = ((float)(mGameData.awardStarCount)) / 60;
+            starSlider.value = (float)mGameData.awardStarCount / 60;
             yield return new WaitForSeconds(0.5f);
             UpdaetSilder();
             
@@ -680,12 +680,12 @@ public class UISettlement : BaseView {
                 star1.color = new Color(1f, 1f, 1f, 0.5f);
                 star2.color = new Color(1f, 1f, 1f, 0.5f);
                 // The slider always spans 60; at 15 stars it reads 0.25 and the label reads 15/30.
-                starSlider.value = ((float)(mGameData.awardStarCount)) / 60;
+                starSlider.value = (float)mGameData.awardStarCount / 60;
                 totalStar.text = mGameData.awardStarCount + "/30";
             }
             else if (mGameData.awardStarCount <= 60)
             {
-                starSlider.value = ((float)(mGameData.awardStarCount)) / 60;
+                starSlider.value = (float)mGameData.awardStarCount / 60;
                 totalStar.text = mGameData.awardStarCount + "/60";
                 star1.color = new Color(1f, 1f, 1f, 1f);
                 if (mGameData.awardStarCount == 60)
@@ -699,7 +699,7 @@ public class UISettlement : BaseView {
                         star1.color = new Color(1f, 1f, 1f, 0.5f);
                         star2.color = new Color(1f, 1f, 1f, 0.5f);
                 mGameData.awardStarCount = 1;
-                starSlider.value = ((float)(mGameData.awardStarCount)) / 60;
+                starSlider.value = (float)mGameData.awardStarCount / 60;
                 totalStar.text = mGameData.awardStarCount + "/30";
             }
         }

@@ -129,7 +129,7 @@ public class UIShopPanel : BaseView
         DiamondImage[currentIndex].gameObject.SetActive(false);
         for (int i = 0; i < mGameData.DBBallPerfabs.Count; i++)
         {
-            bool owned = (bool)mGameData.DBBallPerfabs[i + string.Empty];
+            bool owned = mGameData.DBBallPerfabs[i + string.Empty];
             if (owned == true && i != currentIndex)
             {
                 hoodleText[i].gameObject.SetActive(false);
@@ -154,7 +154,7 @@ public class UIShopPanel : BaseView
     {
         SoundManager.Instance.PlaySoundAudio("Click");
         int lastIndex = mGameData.CurrentBallPerfabs;
-        bool isUsedInfo = (bool)mGameData.DBBallPerfabs[index + string.Empty];
+        bool isUsedInfo = mGameData.DBBallPerfabs[index + string.Empty];
         if (!isUsedInfo && mGameData.CurrentGems >= 800)
         {
             //允许购买
@@ -240,8 +240,8 @@ public class UIShopPanel : BaseView
             case 6:
                 //5000+15钻头+15点射
                 mGameData.CurrentGems += 5000;
-                mGameData.DBPropNums["0"] = (int)mGameData.DBPropNums["0"] + 15;
-                mGameData.DBPropNums["4"] = (int)mGameData.DBPropNums["4"] + 15;
+                mGameData.DBPropNums["0"] = mGameData.DBPropNums["0"] + 15;
+                mGameData.DBPropNums["4"] = mGameData.DBPropNums["4"] + 15;
                 Sprite[] SpriteArray6 = { ItemSprites[6].sprite, ItemSprites[7].sprite, ItemSprites[8].sprite };
                 int[] intArray6 = { 5000, 15, 15 };
                 GameController._instance.OpenUIAwardTip(3, SpriteArray6, intArray6);
@@ -249,18 +249,18 @@ public class UIShopPanel : BaseView
             case 7:
                 //10000+35钻头+35点射
                 mGameData.CurrentGems += 10000;
-                mGameData.DBPropNums["0"] = (int)mGameData.DBPropNums["0"] + 35;
-                mGameData.DBPropNums["4"] = (int)mGameData.DBPropNums["4"] + 35;
+                mGameData.DBPropNums["0"] = mGameData.DBPropNums["0"] + 35;
+                mGameData.DBPropNums["4"] = mGameData.DBPropNums["4"] + 35;
                 Sprite[] SpriteArray7 = { ItemSprites[9].sprite, ItemSprites[10].sprite, ItemSprites[11].sprite };
                 int[] intArray7 = { 10000, 35, 35 };
                 GameController._instance.OpenUIAwardTip(3, SpriteArray7, intArray7);
                 break;
             case 8:
                 //50钻头+50炸弹+50双排+50点射
-                mGameData.DBPropNums["0"] = (int)mGameData.DBPropNums["0"] + 50;
-                mGameData.DBPropNums["2"] = (int)mGameData.DBPropNums["2"] + 50;
-                mGameData.DBPropNums["3"] = (int)mGameData.DBPropNums["3"] + 50;
-                mGameData.DBPropNums["4"] = (int)mGameData.DBPropNums["4"] + 50;
+                mGameData.DBPropNums["0"] = mGameData.DBPropNums["0"] + 50;
+                mGameData.DBPropNums["2"] = mGameData.DBPropNums["2"] + 50;
+                mGameData.DBPropNums["3"] = mGameData.DBPropNums["3"] + 50;
+                mGameData.DBPropNums["4"] = mGameData.DBPropNums["4"] + 50;
                 Sprite[] SpriteArray8 = { ItemSprites[12].sprite, ItemSprites[13].sprite, ItemSprites[14].sprite, ItemSprites[15].sprite };
                 int[] intArray8 = { 50, 50, 50, 50 };
                 GameController._instance.OpenUIAwardTip(4, SpriteArray8, intArray8);
