@@ -543,23 +543,23 @@ public class UIMain : BaseView
     }
 
 
-    public void OnInOneSingTips(int itemNum,Sprite ItemSprite,int ItemNum)
+    public void OnInOneSingTips(int count,Sprite ItemSprite,int ItemNum)
     {
         Sprite[] sprites = new Sprite[] { ItemSprite };
         int[] ints = new int[] { ItemNum };
-        GameController._instance.OpenUIAwardTip(itemNum, sprites, ints);
+        GameController._instance.OpenUIAwardTip(count, sprites, ints);
     }
-    public void OnInTwoSingTips(int itemNum, Sprite ItemSprite, Sprite ItemSprite2, int ItemNum, int ItemNum2)
+    public void OnInTwoSingTips(int count, Sprite ItemSprite, Sprite ItemSprite2, int ItemNum, int ItemNum2)
     {
         Sprite[] sprites = new Sprite[] { ItemSprite, ItemSprite2 };
         int[] ints = new int[] { ItemNum, ItemNum2 };
-        GameController._instance.OpenUIAwardTip(itemNum, sprites, ints);
+        GameController._instance.OpenUIAwardTip(count, sprites, ints);
     }
-    public void OnInThreeSingTips(int itemNum, Sprite ItemSprite, Sprite ItemSprite2, Sprite ItemSprite3, int ItemNum, int ItemNum2,int ItemNum3)
+    public void OnInThreeSingTips(int count, Sprite ItemSprite, Sprite ItemSprite2, Sprite ItemSprite3, int ItemNum, int ItemNum2,int ItemNum3)
     {
         Sprite[] sprites = new Sprite[] { ItemSprite, ItemSprite2, ItemSprite3 };
         int[] ints = new int[] { ItemNum, ItemNum2, ItemNum3 };
-        GameController._instance.OpenUIAwardTip(itemNum, sprites, ints);
+        GameController._instance.OpenUIAwardTip(count, sprites, ints);
     }
 
     /// <summary>
@@ -658,7 +658,7 @@ public class UIMain : BaseView
 
         // The counter is copied before the ad plays so the callback uses the day shown when the
         // button was pressed, even if a claim changes the counter meanwhile.
-        int temp = mGameData.CurrentSignInTimes;
+        int signInTimes = mGameData.CurrentSignInTimes;
         UnityAdsAndAdmob._ins.ShowRewardVedio((state) =>
         {
             if (state == 1)
@@ -666,19 +666,19 @@ public class UIMain : BaseView
                 if (isSign)
                 {
                     // When the normal claim has already run, CurrentSignInTimes was advanced, so
-                    // temp - 1 is the day just claimed and index 1 pays it once more, giving the
-                    // doubled total; example: after claiming day 4 (case 3, 250 gems) temp is 4
-                    // and the ad adds another 250.
-                    CheckVedio(temp - 1,1);
+                    // signInTimes - 1 is the day just claimed and multiple 1 pays it once more,
+                    // giving the doubled total; example: after claiming day 4 (case 3, 250 gems)
+                    // signInTimes is 4 and the ad adds another 250.
+                    CheckVedio(signInTimes - 1,1);
                     signText[0].color = new Color(1, 1, 1, 0.5f);
                     SignVedioButton.interactable = false;
                     singImage.color = new Color(1, 1, 1, 0.5f);
                 }
                 else
                 {
-                    // Without a prior claim, temp is the unclaimed day and index 2 pays twice the
-                    // amount in one go and then advances the counter inside CheckVedio.
-                    CheckVedio(temp,2);
+                    // Without a prior claim, signInTimes is the unclaimed day and multiple 2 pays
+                    // twice the amount in one go and then advances the counter inside CheckVedio.
+                    CheckVedio(signInTimes,2);
                     CheckButton.interactable = false;
                     SignVedioButton.interactable = false;
                     singImage.color = new Color(1, 1, 1, 0.5f);
@@ -689,28 +689,28 @@ public class UIMain : BaseView
         });
     }
 
-    void CheckVedio(int temp,int index)
+    void CheckVedio(int signInTimes,int multiple)
     {
-        switch (temp % 7)
+        switch (signInTimes % 7)
         {
-            // index scales every amount: 1 is the extra half after a normal claim, 2 is a full
+            // multiple scales every amount: 1 is the extra half after a normal claim, 2 is a full
             // doubled claim; amounts must match the case table in OnCheckButtonClick or the two
             // paths pay differently.
-            case 0: mGameData.CurrentGems += 50*index; OnInOneSingTips(1, ItemSprite[0], 50*index); break;
-            case 1: DataManager.AddPropNum(0, index);OnInOneSingTips(1, ItemSprite[1], index); break;
-            case 2: DataManager.AddPropNum(3, 2 * index); OnInOneSingTips(1, ItemSprite[4], 2*index); break;
-            case 3: mGameData.CurrentGems += 250*index; OnInOneSingTips(1, ItemSprite[0], 250*index); break;
-            case 4: DataManager.AddPropNum(1, 3 * index);OnInOneSingTips(1, ItemSprite[3], 3*index); break;
-            case 5: mGameData.CurrentGems += 350*index;OnInOneSingTips(1, ItemSprite[0], 350*index); break;
+            case 0: mGameData.CurrentGems += 50*multiple; OnInOneSingTips(1, ItemSprite[0], 50*multiple); break;
+            case 1: DataManager.AddPropNum(0, multiple);OnInOneSingTips(1, ItemSprite[1], multiple); break;
+            case 2: DataManager.AddPropNum(3, 2 * multiple); OnInOneSingTips(1, ItemSprite[4], 2*multiple); break;
+            case 3: mGameData.CurrentGems += 250*multiple; OnInOneSingTips(1, ItemSprite[0], 250*multiple); break;
+            case 4: DataManager.AddPropNum(1, 3 * multiple);OnInOneSingTips(1, ItemSprite[3], 3*multiple); break;
+            case 5: mGameData.CurrentGems += 350*multiple;OnInOneSingTips(1, ItemSprite[0], 350*multiple); break;
             case 6:
-                mGameData.CurrentGems += 400 * index; DataManager.AddPropNum(0, index); DataManager.AddPropNum(2, index);
-                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * index, index, index);
+                mGameData.CurrentGems += 400 * multiple; DataManager.AddPropNum(0, multiple); DataManager.AddPropNum(2, multiple);
+                OnInThreeSingTips(3, ItemSprite[0], ItemSprite[1], ItemSprite[2], 400 * multiple, multiple, multiple);
                 break;
         }
         UpdateTotalStar();
         // Only the doubled claim stands in for the normal one, so only it records the day and
-        // advances the counter; index 1 leaves sign-in state untouched.
-        if (index == 2)
+        // advances the counter; multiple 1 leaves sign-in state untouched.
+        if (multiple == 2)
         {
             isSign = true;
             mGameData.SignInTimer = DateTime.Now.ToString("yyyyMMdd");
