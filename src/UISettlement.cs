@@ -19,7 +19,7 @@ public class UISettlement : BaseView {
     GameObject rebornObj;
     Button sureButton; //Yes
     Button cancelButton;  //No
-    Button backMainButton;  //Success
+    Button nextLevelButton;  //Success
     Button backDialogToMainButton; //Fail
     Button againButton;  //Reset fail
     Button closeButton;   //Success
@@ -226,7 +226,7 @@ public class UISettlement : BaseView {
     /// Next Level: clears the round, increments currentLevel and loads that level's map and star
     /// thresholds.
     /// </summary>
-    void BackMainButton()
+    void NextLevelButton()
     {
         Umeng.GA.FinishLevel("Level-"+mGameData.currentLevel);
          GameController._instance.mapRoot.CountReborn = 1;
@@ -496,7 +496,7 @@ public class UISettlement : BaseView {
         GameController._instance.OpenUISettlement();
         dialog = transform.Find("dialog").gameObject;
         successPanel = transform.Find("SuccessPlane").gameObject;
-        backMainButton = transform.Find("SuccessPlane/NextLevel").GetComponent<Button>();
+        nextLevelButton = transform.Find("SuccessPlane/NextLevel").GetComponent<Button>();
         successlevelTitle = transform.Find("SuccessPlane/LevelTitle").GetComponent<Text>();
         successPanel.SetActive(true);
         dialog.SetActive(false);
@@ -504,15 +504,15 @@ public class UISettlement : BaseView {
 
         // Listeners are cleared first because this runs on every win; without that each win would
         // stack another handler.
-        backMainButton.onClick.RemoveAllListeners();
+        nextLevelButton.onClick.RemoveAllListeners();
         // On the last level there is no next level, so the button goes home instead.
         if (mGameData.currentLevel < GameController._instance.mapRoot.levelBuilder.levelCount.Length)
         {
-            backMainButton.onClick.AddListener(BackMainButton);
+            nextLevelButton.onClick.AddListener(NextLevelButton);
         }
         else
         {
-            backMainButton.onClick.AddListener(GoHome);
+            nextLevelButton.onClick.AddListener(GoHome);
         }
         successlevelTitle.text = mGameData.currentLanguageDic["Success"];
 
