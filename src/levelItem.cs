@@ -35,16 +35,16 @@ public class levelItem : MonoBehaviour
     {
 	}
 
-    public void OnInit(int id)
+    public void OnInit(int starCount)
     {
-        if (id == 0)
+        if (starCount == 0)
         {
             for (int i = 0; i < stars.Length; i++)
             {
                 stars[i].SetActive(false);
             }
         }
-        else if (id == 1)
+        else if (starCount == 1)
         {
             for (int i = 0; i < stars.Length; i++)
             {
@@ -52,7 +52,7 @@ public class levelItem : MonoBehaviour
                 stars[0].SetActive(true);
             }
         }
-        else if (id == 2)
+        else if (starCount == 2)
         {
             for (int i = 0; i < stars.Length; i++)
             {
@@ -60,7 +60,7 @@ public class levelItem : MonoBehaviour
                 stars[2].SetActive(false);
             }
         }
-        else if (id == 3)
+        else if (starCount == 3)
         {
             for (int i = 0; i < stars.Length; i++)
             {
