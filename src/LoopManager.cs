@@ -35,19 +35,19 @@ public class LoopManager : MonoBehaviour {
 
     private void GetLoopDurability()
     {
-        TextAsset LoopWeightFile = Resources.Load<TextAsset>("config/LoopDurability");
-        if (LoopWeightFile.text != null)
+        TextAsset LoopDurabilityFile = Resources.Load<TextAsset>("config/LoopDurability");
+        if (LoopDurabilityFile.text != null)
         {
-            JsonArray weightArray = SimpleJson.SimpleJson.DeserializeObject<JsonArray>(LoopWeightFile.text);
+            JsonArray durabilityArray = SimpleJson.SimpleJson.DeserializeObject<JsonArray>(LoopDurabilityFile.text);
 
-            for (int i = 0; i < weightArray.Count; i++)
+            for (int i = 0; i < durabilityArray.Count; i++)
             {
-                JsonObject weightItem = weightArray[i] as JsonObject;
-                string loopID = weightItem.GetString("ID");
-                int loopWeight = weightItem.GetInt("Weight");
+                JsonObject durabilityItem = durabilityArray[i] as JsonObject;
+                string loopID = durabilityItem.GetString("ID");
+                int loopDurability = durabilityItem.GetInt("Weight");
 
                 // Entries here are keyed by their ID string; a repeated ID throws on Add.
-                mGameData.loopDurabilityDic.Add(loopID, loopWeight);
+                mGameData.loopDurabilityDic.Add(loopID, loopDurability);
             }
         }
     }
