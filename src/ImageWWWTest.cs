@@ -22,7 +22,7 @@ public class ImageWWWTest : MonoBehaviour
     private bool requestSuccess;
     private bool isLoopShow;
     private int CurrentLoopIndex;
-    private float Count;
+    private float ShowTime;
 
     void Awake()
     {
@@ -47,10 +47,10 @@ public class ImageWWWTest : MonoBehaviour
             if (SpriteList.Count > 0)
             {
                 mimage.sprite = SpriteList[CurrentLoopIndex];
-                Count += Time.unscaledDeltaTime;
-                if (Count >= 4)
+                ShowTime += Time.unscaledDeltaTime;
+                if (ShowTime >= 4)
                 {
-                    Count = 0;
+                    ShowTime = 0;
                     CurrentLoopIndex++;
                     if (CurrentLoopIndex > SpriteList.Count - 1)
                     {

@@ -37,8 +37,8 @@ public class Purchaser : MonoBehaviour, IStoreListener
     {
         DayPrices = new List<string>();
 
-        var restored_Google_module = StandardPurchasingModule.Instance();
-        var builder = ConfigurationBuilder.Instance(restored_Google_module);
+        var module = StandardPurchasingModule.Instance();
+        var builder = ConfigurationBuilder.Instance(module);
 
         for (int i = 0; i < payIDs.Length; i++)
         {
@@ -155,11 +155,11 @@ public class Purchaser : MonoBehaviour, IStoreListener
     /// <summary>
     /// Unity IAP系统调用此方法指示购买过程中失败，此方法符合CPIProducts`binllingResult !=0 || null == receipt`.
     /// </summary>
-    /// <param name="i"></param>
-    /// <param name="p"></param>
-    public void OnPurchaseFailed(Product i, PurchaseFailureReason p)
+    /// <param name="product"></param>
+    /// <param name="reason"></param>
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
-        Debug.Log("purchase failed of reason : "+p.ToString());
+        Debug.Log("purchase failed of reason : "+reason.ToString());
         payAtion(0);
     }
 

@@ -58,7 +58,7 @@ public class RigdiBall : MonoBehaviour
 
     private int atk = 1;
     private float Length = 10f;
-    private Vector2 lastVer3 = Vector2.zero;
+    private Vector2 lastVelocity = Vector2.zero;
 
     public Vector2 BallDir
     {
@@ -141,7 +141,7 @@ public class RigdiBall : MonoBehaviour
 
         _rigidbody.velocity = DirectionVec2;
 
-        lastVer3 = _rigidbody.velocity;
+        lastVelocity = _rigidbody.velocity;
 
         hasRefPoint = true;
 
@@ -230,7 +230,7 @@ public class RigdiBall : MonoBehaviour
 
         if(mGameData.OnBattle && GameController._instance.mapRoot.shootGun.isShooting && !isCollision)
         {
-            lastVer3 = _rigidbody.velocity;
+            lastVelocity = _rigidbody.velocity;
         }
     }
 
@@ -372,7 +372,7 @@ public class RigdiBall : MonoBehaviour
 		        else if (other.collider.name.Equals("WallTop"))
                 {
                     DirectionVec2 = _rigidbody.velocity;
-                    Vector2 refVec = Vector2.Reflect(lastVer3.normalized, other.contacts[0].normal);
+                    Vector2 refVec = Vector2.Reflect(lastVelocity.normalized, other.contacts[0].normal);
                     DirectionVec2 -= refVec.normalized;
                     _rigidbody.velocity = DirectionVec2.normalized * CurrentForce;
                 }
