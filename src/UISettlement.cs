@@ -459,7 +459,7 @@ public class UISettlement : BaseView {
             }
             thisCollider.ReSetingLocalPosition();
             // Colliders with local y below 13 are shown; those at or above 13 are hidden.
-            if (thisCollider.transform.localPosition.y < 13f)
+            if (thisCollider.transform.localPosition.y < MapRoot.TopY)
             {
                 thisCollider.ShowThisCollider();
             }
